@@ -3,6 +3,7 @@ namespace OrionMobileWinMobile.Video
     //Типы команд для видеокамеры
     public enum VideoCommands
     {
+        None = 0,
         MoveUp = 1,
         MoveDown,
         MoveLeft,
