@@ -6,8 +6,6 @@ using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Tests
 {
     // Drives the program's forms as a user would: calls their menu handlers and answers the modal
@@ -71,7 +69,7 @@ namespace Tests
                     string text = MessageText(f);
                     log.Add(text != null ? f.Text + ": " + text : f.GetType().Name);
                     var h = handlers.FirstOrDefault(x => x.Item1 == f.GetType().Name || x.Item1 == f.Text);
-                    if (h != null) h.Item2(f); else if (text != null) f.Close();
+                    if (h != null) h.Item2(f); else if (text != null) f.DialogResult = DialogResult.OK;
                 }
             };
             timer.Start();
