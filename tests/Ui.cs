@@ -78,6 +78,13 @@ namespace Tests
             return log;
         }
 
+        // Answers the profile picker with its first profile.
+        public static readonly Tuple<string, Action<Form>> PickProfile = On("ProfilesLoader", f =>
+        {
+            Get<ListBox>(f, "ProfilesListBox").SelectedIndex = 0;
+            Click(f.Menu, "Select");
+        });
+
         public static Tuple<string, Action<Form>> On(string name, Action<Form> act)
         {
             return Tuple.Create(name, act);
