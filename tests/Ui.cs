@@ -49,33 +49,74 @@ namespace Tests
 
         public static Form[] OpenForms()
         {
-            lock (typeof(Ui)) { return Application.OpenForms.Cast<Form>().ToArray(); }
+            while (true)
+            {
+                try { return Application.OpenForms.Cast<Form>().ToArray(); }
+                catch (InvalidOperationException) { }
+                catch (ArgumentException) { }
+            }
         }
 
-        // Runs action while answering each modal form it opens: handlers are tried in order on every
-        // new form; the first whose form type name or caption matches gets it. Returns the log of the
-        // forms answered, as "caption: message" or the type name.
+        // Runs action while answering each form it opens, on whatever thread shows it: handlers are
+        // tried in order on every new form, and the first whose form type name or caption matches runs
+        // on the form's thread; a message box with no handler gets OK. Returns the log of the forms
+        // seen, as "caption: message" or the type name.
         public static List<string> Run(Action action, params Tuple<string, Action<Form>>[] handlers)
         {
             var log = new List<string>();
             var seen = new HashSet<Form>(OpenForms());
-            var timer = new System.Windows.Forms.Timer { Interval = 50 };
-            timer.Tick += delegate
+            Exception failed = null;
+            bool done = false;
+            var watcher = new Thread(() =>
             {
-                foreach (Form f in OpenForms())
+                while (!done)
                 {
-                    if (seen.Contains(f) || !f.Visible) continue;
-                    seen.Add(f);
-                    string text = MessageText(f);
-                    log.Add(text != null ? f.Text + ": " + text : f.GetType().Name);
-                    var h = handlers.FirstOrDefault(x => x.Item1 == f.GetType().Name || x.Item1 == f.Text);
-                    if (h != null) h.Item2(f); else if (text != null) f.DialogResult = DialogResult.OK;
+                    foreach (Form f in OpenForms())
+                    {
+                        if (seen.Contains(f) || !f.Visible || !f.IsHandleCreated) continue;
+                        seen.Add(f);
+                        string text = MessageText(f);
+                        lock (log) log.Add(text != null ? f.Text + ": " + text : f.GetType().Name);
+                        var h = handlers.FirstOrDefault(x => x.Item1 == f.GetType().Name || x.Item1 == f.Text);
+                        if (h != null) f.BeginInvoke((Action)(() =>
+                        {
+                            try { h.Item2(f); }
+                            catch (Exception e) { failed = failed ?? e; f.DialogResult = DialogResult.Abort; }
+                        }));
+                        else if (text != null) f.BeginInvoke((Action)(() => f.DialogResult = DialogResult.OK));
+                    }
+                    Thread.Sleep(50);
                 }
-            };
-            timer.Start();
+            }) { IsBackground = true };
+            watcher.Start();
             try { action(); }
-            finally { timer.Stop(); timer.Dispose(); }
-            return log;
+            finally { done = true; watcher.Join(); }
+            if (failed != null) throw new Exception("in a dialog: " + failed.Message, failed);
+            lock (log) return new List<string>(log);
+        }
+
+        // A tap on a control, as the device reports it.
+        public static void Tap(Control c)
+        {
+            c.GetType().GetMethod("OnClick", Any).Invoke(c, new object[] { EventArgs.Empty });
+        }
+
+        public static void TapAt(Control c, int x, int y)
+        {
+            var e = new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
+            c.GetType().GetMethod("OnMouseDown", Any).Invoke(c, new object[] { e });
+            c.GetType().GetMethod("OnMouseUp", Any).Invoke(c, new object[] { e });
+        }
+
+        // The pixels of a picture, to tell frames apart.
+        public static string Pixels(System.Drawing.Image image)
+        {
+            if (image == null) return null;
+            using (var ms = new System.IO.MemoryStream())
+            {
+                image.Save(ms, System.Drawing.Imaging.ImageFormat.Bmp);
+                return Convert.ToBase64String(ms.ToArray());
+            }
         }
 
         // Answers the profile picker with its first profile.

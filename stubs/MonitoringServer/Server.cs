@@ -122,6 +122,8 @@ namespace MonitoringServer
             {
                 case "/connect":
                     return Response.Text("connected");
+                case "/stopgetvideofromcamera":
+                    return StopLive(query);
             }
             if (!Authorized(path, authorization))
                 return Response.Status(401);
@@ -133,6 +135,8 @@ namespace MonitoringServer
                     return Response.Text(Scripts);
                 case "/executescript":
                     return ExecuteScript(query);
+                case "/getvideofromcamera":
+                    return LiveVideo(query);
             }
             return Response.Status(404);
         }

@@ -207,6 +207,9 @@ namespace OrionMobileWinMobile.DataSender
 
                         byte[] buf = new byte[25];
 
+                        // The state is the last of the 25 bytes that follow the image; the
+                        // Bitmap may have read the stream past them.
+                        stream.Seek(-25, SeekOrigin.End);
                         stream.Read(buf, 0, 25);
                         state = buf[24];
 
