@@ -482,7 +482,7 @@ namespace OrionMobileWinMobile
 		/// </summary>
 		void ResizeControl(Control c)
 		{
-			c.Size = new Size(this.Width, this.Height);
+			c.Size = this.ClientSize;
 			c.Location = new Point(0, 0);
 			for(int i = 0; i < c.Controls.Count; i++)
 			{

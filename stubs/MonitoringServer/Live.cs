@@ -90,14 +90,23 @@ namespace MonitoringServer
             using (Bitmap bitmap = new Bitmap(Int(query, "Width", 160), Int(query, "Height", 100)))
             using (Graphics g = Graphics.FromImage(bitmap))
             using (Font font = new Font(FontFamily.GenericSansSerif, 8))
-            using (MemoryStream body = new MemoryStream())
             {
                 g.Clear(back);
+                for (int x = 0; x < bitmap.Width; x += 20)
+                    g.DrawLine(Pens.Gray, x, 0, x, bitmap.Height);
                 for (int i = 0; i < text.Length; i++)
                     g.DrawString(text[i], font, Brushes.White, 2, 2 + 13 * i);
+                return Jpeg(bitmap, query, tail);
+            }
+        }
+
+        static Response Jpeg(Bitmap bitmap, Dictionary<string, string> query, byte[] tail)
+        {
+            using (MemoryStream body = new MemoryStream())
+            {
                 EncoderParameters quality = new EncoderParameters(1);
                 quality.Param[0] = new EncoderParameter(Encoder.Quality, (long)Int(query, "Quality", 50));
-                ImageCodecInfo jpeg = System.Array.Find(ImageCodecInfo.GetImageEncoders(), c => c.MimeType == "image/jpeg");
+                ImageCodecInfo jpeg = Array.Find(ImageCodecInfo.GetImageEncoders(), c => c.MimeType == "image/jpeg");
                 bitmap.Save(body, jpeg, quality);
                 body.Write(tail, 0, tail.Length);
                 return new Response { Body = body.ToArray() };

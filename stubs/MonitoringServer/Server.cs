@@ -124,6 +124,8 @@ namespace MonitoringServer
                     return Response.Text("connected");
                 case "/stopgetvideofromcamera":
                     return StopLive(query);
+                case "/stopplayvideo":
+                    return StopPlay(query);
             }
             if (!Authorized(path, authorization))
                 return Response.Status(401);
@@ -137,6 +139,10 @@ namespace MonitoringServer
                     return ExecuteScript(query);
                 case "/getvideofromcamera":
                     return LiveVideo(query);
+                case "/getvideolist":
+                    return VideoList(query);
+                case "/play":
+                    return Play(query);
             }
             return Response.Status(404);
         }
