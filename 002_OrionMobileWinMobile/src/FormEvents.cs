@@ -373,7 +373,7 @@ namespace OrionMobileWinMobile
                     string str = (string)lines[i];
                     int t = Int32.Parse((string)lines[i+1]);
                     int id = Int32.Parse((string)lines[i+2]);
-                    OrionMobileWinMobile.Events.Event thisEvent = new OrionMobileWinMobile.Events.Event(t, id, str);
+                    OrionMobileWinMobile.Events.Event thisEvent = new OrionMobileWinMobile.Events.Event(id, t, str);
                     this._eventsVector.Add(thisEvent);
                     this.EventsListBox.Items.Add(str);
                 }
@@ -427,7 +427,7 @@ namespace OrionMobileWinMobile
         /// </summary>
         private void ResizeControl(Control c)
         {            
-            c.Size = new Size(this.Width, this.Height);
+            c.Size = this.ClientSize;
             c.Location = new Point(0, 0);            
             for (int i = 0; i < c.Controls.Count; i++)
             {

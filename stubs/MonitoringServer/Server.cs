@@ -46,6 +46,7 @@ namespace MonitoringServer
             _login = login;
             _password = password;
             _listener = new TcpListener(IPAddress.Loopback, port);
+            FillLog();
         }
 
         public int Port
@@ -143,6 +144,10 @@ namespace MonitoringServer
                     return VideoList(query);
                 case "/play":
                     return Play(query);
+                case "/geteventslist":
+                    return EventsList(query);
+                case "/geteventinfo":
+                    return EventInfo(query);
             }
             return Response.Status(404);
         }
