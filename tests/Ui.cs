@@ -91,7 +91,7 @@ namespace Tests
             watcher.Start();
             try { action(); }
             finally { done = true; watcher.Join(); }
-            if (failed != null) throw new Exception("in a dialog: " + failed.Message, failed);
+            if (failed != null) throw new Exception("in a dialog: " + failed.Message + " [" + string.Join("|", log) + "]", failed);
             lock (log) return new List<string>(log);
         }
 
@@ -106,6 +106,11 @@ namespace Tests
             var e = new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
             c.GetType().GetMethod("OnMouseDown", Any).Invoke(c, new object[] { e });
             c.GetType().GetMethod("OnMouseUp", Any).Invoke(c, new object[] { e });
+        }
+
+        public static void Key(Form f, Keys key)
+        {
+            f.GetType().GetMethod("OnKeyDown", Any).Invoke(f, new object[] { new KeyEventArgs(key) });
         }
 
         // The pixels of a picture, to tell frames apart.

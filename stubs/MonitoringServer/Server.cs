@@ -47,6 +47,7 @@ namespace MonitoringServer
             _password = password;
             _listener = new TcpListener(IPAddress.Loopback, port);
             FillLog();
+            FillPartitions();
         }
 
         public int Port
@@ -148,6 +149,12 @@ namespace MonitoringServer
                     return EventsList(query);
                 case "/geteventinfo":
                     return EventInfo(query);
+                case "/getpartitionlist":
+                    return PartitionList(query, true);
+                case "/getpartitionindexes":
+                    return PartitionList(query, false);
+                case "/getpartitionstate":
+                    return PartitionState(query);
             }
             return Response.Status(404);
         }

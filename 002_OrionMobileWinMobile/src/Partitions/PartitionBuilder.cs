@@ -410,7 +410,7 @@ namespace OrionMobileWinMobile.Partitions
                             float y = g.MeasureString(index, f).Height;
                             
                             Color numColor = Color.White;
-                            if (p.StateColor == Color.White)
+                            if (p.StateColor.ToArgb() == Color.White.ToArgb())
                             {
                                 numColor = Color.Black;
                             }
