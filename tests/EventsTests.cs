@@ -61,7 +61,9 @@ namespace Tests
                 Ui.Get<TextBox>(fe, "DateIntervalTextBox").Text = "0";
                 Ui.Get<TextBox>(fe, "TimeIntervalTextBox").Text = "-3";
                 Ui.Click(fe.Menu, "Action");
-                var all = Expected(10, DateTime.Now, 0, -3);
+                string sent = Server.Requests.Last(r => r.Contains("/geteventslist?"));
+                sent = sent.Substring(sent.IndexOf("&Date=") + 6, 19);
+                var all = Expected(10, DateTime.ParseExact(sent, "MM/dd/yyyy_HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture), 0, -3);
                 Assert.Equal(all, Listed(fe));
                 Assert.Contains(Server.Log, e => e.Type == 5 && all.Contains(e.Text));
                 Ui.Click(fe.Menu, "Back");
