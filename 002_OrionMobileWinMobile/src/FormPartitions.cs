@@ -173,9 +173,9 @@ namespace OrionMobileWinMobile
 			//
 			InitializeComponent();
 
-			// The control is started at once, so it is running before the form is shown; its first
-			// drawing goes through Invoke, which needs the form's window handle. It has to be
-			// stopped when leaving, as the Back handler does.
+			// The control is started at once, so it is running before the form is shown. It has to
+			// be stopped when leaving, as the Back handler does.
+			// Its first drawing goes through Invoke, which needs the form's window handle.
 			CreateHandle();
 			_pc = new PartitionControl(PartitionsPictureBox, profile);
 			_pc.Start();
