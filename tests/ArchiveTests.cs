@@ -83,6 +83,7 @@ namespace Tests
                 var p = Play(fa);
                 Assert.Equal(new[] { 1, 2, 3 }, After(fa, null, p, 3).Take(3));
                 After(fa, "PauseImageButton", p, 0);
+                Ui.WaitFor(() => false, 400);
                 int last = Frames(p).Last();
                 Ui.WaitFor(() => false, 400);
                 Assert.Equal(last, Frames(p).Last());
