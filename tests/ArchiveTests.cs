@@ -81,7 +81,8 @@ namespace Tests
             var log = Archive(fa =>
             {
                 var p = Play(fa);
-                Assert.Equal(new[] { 1, 2, 3 }, After(fa, null, p, 3).Take(3));
+                After(fa, null, p, 3);
+                Assert.Equal(new[] { 1, 2, 3 }, Frames(p).Take(3));
                 After(fa, "PauseImageButton", p, 0);
                 Ui.WaitFor(() => false, 400);
                 int last = Frames(p).Last();
