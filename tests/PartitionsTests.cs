@@ -23,6 +23,8 @@ namespace Tests
                 _form = (FormPartitions)f;
                 _pc = Ui.Get<PartitionControl>(f, "_pc");
                 Assert.True(Ui.WaitFor(() => Shown().Length > 0 && Box.Image != null), "first page drawn");
+                // The drawing thread's first round ends with the states; it shares the connection.
+                Assert.True(Ui.WaitFor(() => Shown().All(p => p.State == OnServer(p.Index).State)), "states");
                 test();
                 Ui.Click(f.Menu, "Back");
             }));
@@ -69,7 +71,6 @@ namespace Tests
             {
                 Assert.Equal(Page(0, 0), Shown().Select(p => p.Index));
                 Assert.Equal(Server.Page(Shown().Length, 0, 0).Select(p => p.Name), Shown().Select(p => p.Name));
-                Assert.True(Ui.WaitFor(() => Shown().All(p => p.State == OnServer(p.Index).State)), "states");
                 Ui.WaitFor(() => false, 300);
                 int[] states = { 0, 6, 3, 1 };
                 Color[] colours = { Color.FromArgb(255, 255, 255), Color.FromArgb(192, 192, 192), Color.FromArgb(0, 0, 255), Color.FromArgb(0, 0, 0) };
