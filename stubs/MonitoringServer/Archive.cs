@@ -80,18 +80,19 @@ namespace MonitoringServer
             if (query.TryGetValue("Scale", out scale))
                 zoom = double.Parse(scale.Replace(',', '.'), CultureInfo.InvariantCulture);
             p.Magnifier = zoom == 1 ? "" : "Scale=" + scale + "&Top=" + Int(query, "Top", 0) + "&Left=" + Int(query, "Left", 0);
-            Response full = Picture(query, Color.FromArgb(70, 50, 20), new[] { p.Record, "frame " + frame }, new byte[25]);
-            if (zoom == 1)
-                return full;
-            // The magnifier: the part at Left, Top of the frame scaled by Scale, in the frame's size.
-            using (Bitmap whole = new Bitmap(new System.IO.MemoryStream(full.Body)))
-            using (Bitmap part = new Bitmap(whole.Width, whole.Height))
-            using (Graphics g = Graphics.FromImage(part))
+            using (Bitmap whole = Picture(query, Color.FromArgb(70, 50, 20), new[] { p.Record, "frame " + frame }))
             {
-                g.DrawImage(whole, new Rectangle(0, 0, part.Width, part.Height),
-                            new RectangleF((float)(Int(query, "Left", 0) / zoom), (float)(Int(query, "Top", 0) / zoom),
-                                           (float)(part.Width / zoom), (float)(part.Height / zoom)), GraphicsUnit.Pixel);
-                return Jpeg(part, query, new byte[25]);
+                if (zoom == 1)
+                    return Jpeg(whole, query, new byte[25]);
+                // The magnifier: the part at Left, Top of the frame scaled by Scale, in the frame's size.
+                using (Bitmap part = new Bitmap(whole.Width, whole.Height))
+                using (Graphics g = Graphics.FromImage(part))
+                {
+                    g.DrawImage(whole, new Rectangle(0, 0, part.Width, part.Height),
+                                new RectangleF((float)(Int(query, "Left", 0) / zoom), (float)(Int(query, "Top", 0) / zoom),
+                                               (float)(part.Width / zoom), (float)(part.Height / zoom)), GraphicsUnit.Pixel);
+                    return Jpeg(part, query, new byte[25]);
+                }
             }
         }
 

@@ -60,8 +60,8 @@ namespace MonitoringServer
 
         Response EventInfo(Dictionary<string, string> query)
         {
-            int id = Int(query, "ID", -1);
-            LogEvent e = Log.Find(x => x.Id == id && x.Type == Int(query, "EventTypeID", -1));
+            int id = Int(query, "ID", -1), type = Int(query, "EventTypeID", -1);
+            LogEvent e = Log.Find(x => x.Id == id && x.Type == type);
             if (e == null)
                 return Response.Status(404);
             return Response.Text("Event " + e.Id + ": " + TypeNames[e.Type] + " at " +

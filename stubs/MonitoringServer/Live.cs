@@ -53,7 +53,8 @@ namespace MonitoringServer
             };
             byte[] state = new byte[25];
             state[24] = (byte)((s.Armed ? 1 : 0) + (s.Recording ? 2 : 0));
-            return Picture(query, Color.FromArgb(40, 60 + 30 * s.Preset % 180, 90), text, state);
+            using (Bitmap frame = Picture(query, Color.FromArgb(40, 60 + (30 * s.Preset % 180 + 180) % 180, 90), text))
+                return Jpeg(frame, query, state);
         }
 
         static void Apply(LiveSession s, int command)
@@ -84,10 +85,10 @@ namespace MonitoringServer
             return Response.Text("stopped");
         }
 
-        // A JPEG of the asked Width x Height at the asked Quality with the text drawn on it, then the tail.
-        static Response Picture(Dictionary<string, string> query, Color back, string[] text, byte[] tail)
+        // A picture of the asked Width x Height with the text drawn on it.
+        static Bitmap Picture(Dictionary<string, string> query, Color back, string[] text)
         {
-            using (Bitmap bitmap = new Bitmap(Int(query, "Width", 160), Int(query, "Height", 100)))
+            Bitmap bitmap = new Bitmap(Int(query, "Width", 160), Int(query, "Height", 100));
             using (Graphics g = Graphics.FromImage(bitmap))
             using (Font font = new Font(FontFamily.GenericSansSerif, 8))
             {
@@ -96,10 +97,11 @@ namespace MonitoringServer
                     g.DrawLine(Pens.Gray, x, 0, x, bitmap.Height);
                 for (int i = 0; i < text.Length; i++)
                     g.DrawString(text[i], font, Brushes.White, 2, 2 + 13 * i);
-                return Jpeg(bitmap, query, tail);
             }
+            return bitmap;
         }
 
+        // The picture as a JPEG at the asked Quality, then the tail.
         static Response Jpeg(Bitmap bitmap, Dictionary<string, string> query, byte[] tail)
         {
             using (MemoryStream body = new MemoryStream())
