@@ -102,11 +102,14 @@ namespace Tests
                 Assert.Equal(4, slower[2] - slower[1]);
                 Assert.True(Ui.WaitFor(() => p.Stopped, 20000), "the record's end stops playback");
                 Assert.True(Frames(p).Last() >= p.FrameCount - 4);
+                var receiver = Ui.Get<System.Threading.Thread>(Ui.Get<VideoReciever>(fa, "_videoReciever"), "_thread");
+                Assert.True(Ui.WaitFor(() => !receiver.IsAlive), "the receiver ends itself");
                 Ui.Click(fa.Menu, "Back");
                 Ui.Click(fa.Menu, "Back");
                 Ui.Click(fa.Menu, "Back");
             });
-            Assert.Contains(": Work is over. ", log);
+            Assert.Single(log, ": Work is over. ");
+            Assert.DoesNotContain(log, l => l.StartsWith("Error: "));
         }
 
         [Fact]
@@ -162,6 +165,7 @@ namespace Tests
                 Ui.Click(fa.Menu, "Back");
             });
             Assert.False(archive.Visible);
+            Assert.DoesNotContain(log, l => l.StartsWith("Error: "));
             Assert.Contains(Server.Requests, r => r.StartsWith("GET /stopplayvideo?ID=1 "));
         }
     }

@@ -18,7 +18,7 @@ namespace Tests
         // Menu > Partitions; test runs once the first page is drawn, then Back closes the form.
         System.Collections.Generic.List<string> Partitions(Action test)
         {
-            return MainMenu("Partitions", Ui.On("FormPartitions", f =>
+            var log = MainMenu("Partitions", Ui.On("FormPartitions", f =>
             {
                 _form = (FormPartitions)f;
                 _pc = Ui.Get<PartitionControl>(f, "_pc");
@@ -26,8 +26,12 @@ namespace Tests
                 // The drawing thread's first round ends with the states; it shares the connection.
                 Assert.True(Ui.WaitFor(() => Shown().All(p => p.State == OnServer(p.Index).State)), "states");
                 test();
+                var watch = System.Diagnostics.Stopwatch.StartNew();
                 Ui.Click(f.Menu, "Back");
+                Assert.True(watch.ElapsedMilliseconds < 5000, "Back stops the drawing thread at once");
             }));
+            Assert.DoesNotContain(log, l => l.StartsWith("Error: "));
+            return log;
         }
 
         PictureBox Box

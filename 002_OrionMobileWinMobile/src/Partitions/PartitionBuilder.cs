@@ -547,9 +547,9 @@ namespace OrionMobileWinMobile.Partitions
         public void Start()
         {
             _resetEvent = new AutoResetEvent(false);
+            _isWorking = true;
             _thread = new Thread(Run);
             _thread.Start();
-            _isWorking = true;
         }
 
         //Останавливает задающий поток
@@ -611,7 +611,7 @@ namespace OrionMobileWinMobile.Partitions
             {
                 return;
             }
-            while (true)
+            while (_isWorking)
             {
                 try
                 {
@@ -623,6 +623,10 @@ namespace OrionMobileWinMobile.Partitions
                     }
                     LoadAllPartitionState(this, new PartitionAllStateEventArgs(lastIndex, d));
                     
+                }
+                //Поток остановлен методом Stop
+                catch (ThreadAbortException)
+                {
                 }
                 catch (Exception e)
                 {

@@ -77,6 +77,11 @@ namespace OrionMobileWinMobile.Video
 
         public void Stop()
         {
+            // The record's end has stopped it already
+            if (!_isWorking)
+            {
+                return;
+            }
             _isWorking = false;
             Thread.Sleep(1000);
             try
@@ -213,6 +218,10 @@ namespace OrionMobileWinMobile.Video
 
 					}
 				}
+			}
+			// Stop ends the thread: not an error
+			catch (ThreadAbortException)
+			{
 			}
 			catch (Exception e)
 			{
