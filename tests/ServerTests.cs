@@ -1,8 +1,12 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using OrionMobileWinMobile;
+using OrionMobileWinMobile.DataSender;
 using OrionMobileWinMobile.Profiles;
 using Xunit;
 
@@ -90,6 +94,78 @@ namespace Tests
             Assert.StartsWith("Error: Socket error: ", log[1]);
             Assert.Empty(Things.Items);
             Assert.True(Main.Visible);
+        }
+    }
+
+    // Answers as a server's network hands them over, read by HttpDataSender on its own connection.
+    public class ConnectionTests
+    {
+        static T Within<T>(Func<T> request)
+        {
+            Task<T> task = Task.Run(request);
+            Assert.True(task.Wait(20000), "the request ends");
+            return task.Result;
+        }
+
+        static HttpDataSender Connected(ScriptedServer server)
+        {
+            var sender = new HttpDataSender("127.0.0.1", server.Port, 1024);
+            Assert.True(sender.Connect());
+            return sender;
+        }
+
+        [Fact]
+        public void AnswerInPiecesWithHeadersAfterItsLengthIsReadWhole()
+        {
+            using (var server = new ScriptedServer(head => head.Contains("Authorization:")
+                ? new[] { "HTTP/1.1 200 OK\r\nContent-Length: 13\r\nContent-Type: text/plain\r\n\r\n", "Hall\r\n", "Parking" }
+                : new[] { "HTTP/1.1 401 Unauthorized\r\nContent-Length: 0\r\nWWW-Authenticate: Digest nonce=\"1\"\r\n\r\n" }))
+            {
+                var sender = Connected(server);
+                int code = 0;
+                Assert.Equal("Digest nonce=\"1\"", Within(() => sender.SendRequestStringResponse("/getcameras", "", "WWW-Authenticate", out code)));
+                Assert.Equal(401, code);
+                Assert.Equal(new[] { "Hall", "Parking" }, Within(() => sender.SendRequestArrayListResponse("/getcameras", "Digest", "WWW-Authenticate", out code)).Cast<string>());
+                Assert.Equal(200, code);
+            }
+        }
+
+        [Fact]
+        public void ClosedConnectionOrNoServerEndsTheRequest()
+        {
+            using (var server = new ScriptedServer(head => new[] { "HTTP/1.1 200 OK\r\nContent-Length: 100\r\n\r\n", "Hall", null }))
+            {
+                var sender = Connected(server);
+                int code = 0;
+                Within(() => sender.SendRequestArrayListResponse("/getcameras", "", "WWW-Authenticate", out code));
+                Assert.Equal(200, code);
+            }
+            var closed = new TcpListener(IPAddress.Loopback, 0);
+            closed.Start();
+            closed.Stop();
+            Assert.Null(HttpDataSender.HTTPSendRequestImageRepsonse("http://127.0.0.1:" + ((IPEndPoint)closed.LocalEndpoint).Port + "/connect", "", "WWW-Authenticate"));
+        }
+
+        // As the partitions' drawing thread and the menu's commands share their connection.
+        [Fact]
+        public void TwoThreadsOnOneConnectionEachGetTheirOwnAnswer()
+        {
+            using (var server = new ScriptedServer(head =>
+            {
+                string path = head.Split(' ')[1];
+                return new[] { "HTTP/1.1 200 OK\r\nContent-Length: " + path.Length + "\r\n\r\n" + path };
+            }))
+            {
+                var sender = Connected(server);
+                Func<string, Task<bool>> run = name => Task.Run(() => Enumerable.Range(0, 50).All(i =>
+                {
+                    int code;
+                    return sender.SendRequestStringResponse("/" + name + i, "", "WWW-Authenticate", out code) == "/" + name + i;
+                }));
+                Task<bool> drawing = run("getpartitionstate"), command = run("executescript");
+                Assert.True(Task.WaitAll(new Task[] { drawing, command }, 20000), "both threads get through");
+                Assert.True(drawing.Result && command.Result);
+            }
         }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the monitoring server that the program talks to (it commands cameras and alarm
 // panels, so it is not rebuilt here). It speaks the HTTP that DataSender/HttpDataSender sends and
-// reads: HTTP Digest as Tools/Authorizer computes it, many requests on one connection, one write a
-// response with Content-Length as the last header. Start: mono MonitoringServer.exe [port] [login] [password].
+// reads: HTTP/1.1, HTTP Digest with the request's path as its uri, many requests on one
+// connection, one write a response with Content-Length as the last header.
+// Start: mono MonitoringServer.exe [port] [login] [password].
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -190,7 +191,7 @@ namespace MonitoringServer
         void Write(Stream stream, Response response)
         {
             StringBuilder head = new StringBuilder();
-            head.Append("HTTP/1.0 " + response.Code + " " + Reason(response.Code) + "\r\n");
+            head.Append("HTTP/1.1 " + response.Code + " " + Reason(response.Code) + "\r\n");
             if (response.Code == 401)
             {
                 string nonce;
@@ -199,8 +200,8 @@ namespace MonitoringServer
                     nonce = _random.Next().ToString("x8") + _random.Next().ToString("x8");
                     _nonces.Add(nonce);
                 }
-                head.Append("WWW-Authenticate: Digest realm=\"" + Realm + "\", qop=\"auth\", nonce=\"" + nonce +
-                            "\", opaque=\"" + Hex(Realm) + "\"\r\n");
+                head.Append("WWW-Authenticate: Digest realm=\"" + Realm + "\", domain=\"/\", qop=\"auth,auth-int\", nonce=\"" +
+                            nonce + "\", opaque=\"" + Hex(Realm) + "\"\r\n");
             }
             head.Append("Content-Length: " + response.Body.Length + "\r\n\r\n");
             byte[] headBytes = Encoding.ASCII.GetBytes(head.ToString());

@@ -63,16 +63,26 @@ namespace OrionMobileWinMobile.DataSender
 
                 Stream imageStream = resp.GetResponseStream();
                 
-                im = new Bitmap(imageStream);
-                imageStream.Close();
-                resp.Close();
+                try
+                {
+                    im = new Bitmap(imageStream);
+                }
+                finally
+                {
+                    imageStream.Close();
+                    resp.Close();
+                }
             }
             catch (WebException we)
             {
+                // No response at all when the server can't be reached
                 HttpWebResponse resp = (HttpWebResponse)we.Response;
-                string text = resp.GetResponseHeader(exceptionHeaderField);
                 im = null;
-                resp.Close();
+                if (resp != null)
+                {
+                    string text = resp.GetResponseHeader(exceptionHeaderField);
+                    resp.Close();
+                }
             }
             return im;
         }
@@ -105,11 +115,15 @@ namespace OrionMobileWinMobile.DataSender
             }
             catch (WebException we)
             {
+                // No response at all when the server can't be reached: its message is the answer
                 HttpWebResponse resp = (HttpWebResponse)we.Response;
-                string text = resp.GetResponseHeader(exceptionHeaderField);
+                string text = resp == null ? we.Message : resp.GetResponseHeader(exceptionHeaderField);
                 byte[] data = Encoding.Default.GetBytes(text);
                 stream = new MemoryStream(data);
-                resp.Close();
+                if (resp != null)
+                {
+                    resp.Close();
+                }
             }
             catch (Exception e)
             {
@@ -192,7 +206,11 @@ namespace OrionMobileWinMobile.DataSender
                 data += url + " HTTP/1.1\r\n";
                 data += headers.ToString();
                 int res;
-                _socketDataSender.Send(data, out stream, out res);
+                // One exchange at a time on the connection, whichever thread asks
+                lock (_socketDataSender)
+                {
+                    _socketDataSender.Send(data, out stream, out res);
+                }
                 if (stream != null)
                 {
                     HttpParser parser = new HttpParser(stream);
@@ -241,7 +259,11 @@ namespace OrionMobileWinMobile.DataSender
             data += url + " HTTP/1.1\r\n";
             data += headers.ToString();
             int res;
-            _socketDataSender.Send(data, out stream, out res);
+            // One exchange at a time on the connection, whichever thread asks
+            lock (_socketDataSender)
+            {
+                _socketDataSender.Send(data, out stream, out res);
+            }
             
             HttpParser parser = new HttpParser(stream);
             int respCode = parser.GetResponseCode();

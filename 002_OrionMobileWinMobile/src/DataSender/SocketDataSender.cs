@@ -91,9 +91,16 @@ namespace OrionMobileWinMobile.DataSender
         while( _isRecieve )
         { 
           bytes = _sock.Receive(buffer,buffer.Length,SocketFlags.None);
+          // The peer has closed the connection: nothing more will come
+          if(bytes == 0)
+          {
+            _isRecieve = false;
+            break;
+          }
           mems.Write(buffer,0,bytes);
           size += bytes;
-          if(count != 0)
+          // Once the headers are read, every packet is body
+          if(ContentLength != 0)
           {
             count += bytes;
           }
@@ -116,22 +123,21 @@ namespace OrionMobileWinMobile.DataSender
 								
                 ContentLength = int.Parse(tmp);
 
-                // The next CRLF after the length line is taken as the header end, so
-                // Content-Length is assumed to be the last header; count starts as the body bytes
-                // already in this packet.
-                int content_pos = content.IndexOf("\r\n", len_pos + 2);
+                // The blank line after the headers ends them, whichever header comes last; count
+                // starts as the body bytes already in this packet.
+                int content_pos = content.IndexOf("\r\n\r\n", len_pos);
                 if(content_pos != -1)
                 {
-                  // With packet size 512 and the header end at 100, count = 512 - 102 = 410 body
+                  // With packet size 512 and the blank line at 98, count = 512 - 102 = 410 body
                   // bytes.
-                  count = bytes - (content_pos + 2);
+                  count = bytes - (content_pos + 4);
                 }
               }
             }
           }
 
-          // The loop stops only once the counted body bytes equal Content-Length exactly; a read
-          // that never reaches that number keeps it receiving.
+          // The loop stops once the counted body bytes equal Content-Length exactly; a read that
+          // never reaches that number keeps it receiving until the peer closes.
           if(ContentLength == count)
           {
             _isRecieve = false;

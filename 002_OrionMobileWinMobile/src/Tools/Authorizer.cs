@@ -30,9 +30,7 @@ namespace OrionMobileWinMobile.Tools
         public string GetAuthorizationRequest(string nurl, string login, string password)
         {            
             string response = "";
-            string domain = this.GetSubParam("domain");
-            // With no domain parameter in the challenge, the caller's path becomes the digest uri.
-            if (domain == "") domain = nurl;
+            // The caller's path is the digest uri, whatever domain the challenge names.
             string qop = this.GetSubParam("qop");
             string nonce = this.GetSubParam("nonce");
             string opaque = this.GetSubParam("opaque");
@@ -42,7 +40,7 @@ namespace OrionMobileWinMobile.Tools
             response += "realm=\"" + realm + "\", ";
             response += "qop=\"" + qop + "\", ";
             response += "algorithm=\"MD5\", ";
-            response += "uri=\"" + domain + "\", ";
+            response += "uri=\"" + nurl + "\", ";
             response += "nonce=\"" + nonce + "\", ";
             string nc = "00000001";
             response += "nc=" + nc + ", ";
@@ -57,7 +55,7 @@ namespace OrionMobileWinMobile.Tools
             // The response is computed as MD5(MD5(user:realm:password) : nonce:nc:cnonce:qop :
             // MD5("GET:" + uri)), all as lowercase hex.
             string hashDigest1 = login + ":" + realm + ":" + password;
-            string hashDigest2 = "GET:" + domain;
+            string hashDigest2 = "GET:" + nurl;
             string hashDigest3 = nonce + ":" + nc + ":" + cnonce + ":" + qop;
             hashDigest3 += ":" + this.GetHashStringHex(hashDigest2);
             string hashDigest1Encoded = this.GetHashStringHex(hashDigest1);
@@ -70,7 +68,8 @@ namespace OrionMobileWinMobile.Tools
         /// <summary>
         /// Returns the value after "name=", up to the next comma, CRLF or end of text, with
         /// surrounding quotes removed; returns "" when the name is absent. A quoted value that
-        /// contains a comma is cut at that comma.
+        /// contains a comma is cut at that comma, so of qop="auth,auth-int" the first, auth, is
+        /// taken.
         /// </summary>
         private string GetSubParam(string paramName)
         {
@@ -90,7 +89,11 @@ namespace OrionMobileWinMobile.Tools
                 if ((startPos != -1) && (endPos != -1))
                 {
                     subString = subString.Substring(startPos + 1, endPos - startPos - 1);
-                }                
+                }
+                else if (startPos != -1)
+                {
+                    subString = subString.Substring(startPos + 1);
+                }
                 result = subString;
             }
             return result;

@@ -38,8 +38,8 @@ namespace OrionMobileWinMobile.Tools
             string firstHeader = (string)_httpPack[0];
             try
             {
-                //Parse http code
-                int offset = firstHeader.IndexOf(@"HTTP/1.0 ");
+                //Parse http code of HTTP/1.0 or HTTP/1.1
+                int offset = firstHeader.IndexOf(@"HTTP/1.");
                 int offsetFin = firstHeader.IndexOf(" ", offset + 4 + 1 + 3 + 1);
                 firstHeader = firstHeader.Substring(offset + 4 + 1 + 3 + 1, offsetFin - offset - 4 - 1 - 3 - 1);
 
@@ -60,6 +60,11 @@ namespace OrionMobileWinMobile.Tools
             for (int i = 0; i < _httpPack.Count; i++)
             {
                 string str = (string)_httpPack[i];
+                // The headers end at the blank line, the body follows
+                if (str == "")
+                {
+                    break;
+                }
                 
                 int offset = str.IndexOf(fieldName + ":");
                 if (offset != -1)
@@ -98,6 +103,7 @@ namespace OrionMobileWinMobile.Tools
                     int offset = (int)_mems.Length - contentLength;
                     if (offset > 0)
                     {
+                        _mems.Position = 0;
                         _mems.Read(buff, 0, buff.Length);
                         ms = new MemoryStream(buff, offset, contentLength);
                     }
