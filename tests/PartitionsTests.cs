@@ -90,6 +90,9 @@ namespace Tests
                 Assert.Contains(Enumerable.Range(4, cw - 8).SelectMany(x => Enumerable.Range(4, ch - 8).Select(y => image.GetPixel(cx + x, cy + y))),
                                 c => c.R < 100 && c.G < 100 && c.B < 100);
                 Assert.Contains(Enumerable.Range(0, 60), x => image.GetPixel(x, 8).ToArgb() != Color.White.ToArgb());
+                // A new drawing releases the one it replaces
+                Ui.Key(_form, Keys.Right);
+                Assert.Throws<ArgumentException>(() => image.Width);
             });
             Assert.DoesNotContain(log, l => l.Contains("InvalidOperationException"));
         }

@@ -172,64 +172,70 @@ namespace OrionMobileWinMobile.Partitions
                 return;
             }
 
-            if (list != null && list2 != null)
-            {
-                Partition firstPartition = null;
-                if(_partitions.Count != 0)
+            //Разделы меняются в потоке панели, где их читают перерисовка и команды
+            _drawingPictureBox.Invoke(new EventHandler(
+                delegate
                 {
-                    Partition p = (Partition)_partitions[_selecter.PartitionNum];
-                    firstPartition = new Partition(p.Id, p.Name, p.Index);
-                }
-                _partitions.Clear();
-                for (int i = 0; i < list.Count; i++)
-                {
-                    string name = (string)list[i];
-                    string index = (string)list2[i];
-                    int index1 = int.Parse(index);
-                    Partition p = new Partition(0, name, index1);
-                    _partitions.Add(p);
-                }
-
-                int gotoIndex = _selecter.CoordY * _selecter.CountX+_selecter.CoordX;
-                if (gotoIndex > _partitions.Count && _partitions.Count > 0)
-                {
-                    gotoIndex = 0;
-                }
-                if (firstPartition != null)
-                {
-                    for (int i = 0; i < _selecter.CountX; i++)
+                    if (list != null && list2 != null)
                     {
-                        if(i == _partitions.Count)
+                        Partition firstPartition = null;
+                        if(_partitions.Count != 0)
                         {
-                            break;
+                            Partition p = (Partition)_partitions[_selecter.PartitionNum];
+                            firstPartition = new Partition(p.Id, p.Name, p.Index);
                         }
-                        Partition p = (Partition)_partitions[i];
-                        if (p.Index == firstPartition.Index)
+                        _partitions.Clear();
+                        for (int i = 0; i < list.Count; i++)
                         {
-                            gotoIndex = i;
-                            break;
+                            string name = (string)list[i];
+                            string index = (string)list2[i];
+                            int index1 = int.Parse(index);
+                            Partition p = new Partition(0, name, index1);
+                            _partitions.Add(p);
                         }
-                    }
-                    if ((_selecter.CountY-1) * _selecter.CountX < _partitions.Count)
-                    {
-                        for (int i = _partitions.Count - _selecter.CountX; i < _partitions.Count; i++)
+
+                        int gotoIndex = _selecter.CoordY * _selecter.CountX+_selecter.CoordX;
+                        if (gotoIndex > _partitions.Count && _partitions.Count > 0)
                         {
-                            if (i == _partitions.Count)
+                            gotoIndex = 0;
+                        }
+                        if (firstPartition != null)
+                        {
+                            for (int i = 0; i < _selecter.CountX; i++)
                             {
-                                break;
+                                if(i == _partitions.Count)
+                                {
+                                    break;
+                                }
+                                Partition p = (Partition)_partitions[i];
+                                if (p.Index == firstPartition.Index)
+                                {
+                                    gotoIndex = i;
+                                    break;
+                                }
                             }
-                            Partition p = (Partition)_partitions[i];
-                            if (p.Index == firstPartition.Index)
+                            if ((_selecter.CountY-1) * _selecter.CountX < _partitions.Count)
                             {
-                                gotoIndex = i;
-                                break;
+                                for (int i = _partitions.Count - _selecter.CountX; i < _partitions.Count; i++)
+                                {
+                                    if (i == _partitions.Count)
+                                    {
+                                        break;
+                                    }
+                                    Partition p = (Partition)_partitions[i];
+                                    if (p.Index == firstPartition.Index)
+                                    {
+                                        gotoIndex = i;
+                                        break;
+                                    }
+                                }
                             }
                         }
+
+                        _selecter.RefreshSelecter(gotoIndex, _partitions.Count);
                     }
                 }
-
-                _selecter.RefreshSelecter(gotoIndex, _partitions.Count);
-            }
+            ));
             _isLoad = false;
             Repaint();
         }
@@ -304,6 +310,11 @@ namespace OrionMobileWinMobile.Partitions
                 {
                     break;
                 }
+            }
+            //Раздела нет среди загруженных
+            if (i == _partitions.Count)
+            {
+                return;
             }
             Partition partition = (Partition)_partitions[i];
             partition.State = state2;
@@ -386,11 +397,11 @@ namespace OrionMobileWinMobile.Partitions
                     int fillHeight = height / (_selecter.CountY + 2);
                     for (int w = 0; w < width; w += fillWidth )
                     {
-                        g.DrawLine(new Pen(Color.Black), w, fillHeight, w, height - fillHeight );
+                        g.DrawLine(Pens.Black, w, fillHeight, w, height - fillHeight );
                     }
                     for (int h = fillHeight; h < height - fillHeight; h += fillHeight)
                     {
-                        g.DrawLine(new Pen(Color.Black), 0, h, width, h);
+                        g.DrawLine(Pens.Black, 0, h, width, h);
                     }
 
                     for (int i = 0; i < _partitions.Count; i++)
@@ -404,7 +415,10 @@ namespace OrionMobileWinMobile.Partitions
                         }
                         else
                         {
-                            g.FillRectangle(new SolidBrush(p.StateColor), posX * fillWidth + 1, (posY + 1) * fillHeight + 1, fillWidth - 1, fillHeight - 1);
+                            using (SolidBrush stateBrush = new SolidBrush(p.StateColor))
+                            {
+                                g.FillRectangle(stateBrush, posX * fillWidth + 1, (posY + 1) * fillHeight + 1, fillWidth - 1, fillHeight - 1);
+                            }
                             string index = p.Index.ToString();
                             float x = g.MeasureString(index, f).Width;
                             float y = g.MeasureString(index, f).Height;
@@ -414,7 +428,10 @@ namespace OrionMobileWinMobile.Partitions
                             {
                                 numColor = Color.Black;
                             }
-                            g.DrawString(index, f, new SolidBrush(numColor), ((2 * posX) + 1) * fillWidth / 2 - x / 2, ((2 * (posY + 1)) + 1) * fillHeight / 2 - y / 2);
+                            using (SolidBrush numBrush = new SolidBrush(numColor))
+                            {
+                                g.DrawString(index, f, numBrush, ((2 * posX) + 1) * fillWidth / 2 - x / 2, ((2 * (posY + 1)) + 1) * fillHeight / 2 - y / 2);
+                            }
                         }
                     }
                     if (!_isLoad)
@@ -422,15 +439,24 @@ namespace OrionMobileWinMobile.Partitions
                         if (_partitions.Count > 0)
                         {
                             Partition p = (Partition)_partitions[_selecter.PartitionNum];
-                            g.DrawString(p.Name, fLittle, new SolidBrush(Color.Black), 1, 1);
+                            g.DrawString(p.Name, fLittle, Brushes.Black, 1, 1);
                         }
-                        g.DrawRectangle(new Pen(Color.Black), _selecter.CoordX * fillWidth, (_selecter.CoordY + 1) * fillHeight, fillWidth, fillHeight);
-                        g.DrawRectangle(new Pen(Color.Black), _selecter.CoordX * fillWidth + 1, (_selecter.CoordY + 1) * fillHeight + 1, fillWidth - 2, fillHeight - 2);
-                        g.DrawRectangle(new Pen(Color.Black), _selecter.CoordX * fillWidth + 2, (_selecter.CoordY + 1) * fillHeight + 2, fillWidth - 4, fillHeight - 4);
+                        g.DrawRectangle(Pens.Black, _selecter.CoordX * fillWidth, (_selecter.CoordY + 1) * fillHeight, fillWidth, fillHeight);
+                        g.DrawRectangle(Pens.Black, _selecter.CoordX * fillWidth + 1, (_selecter.CoordY + 1) * fillHeight + 1, fillWidth - 2, fillHeight - 2);
+                        g.DrawRectangle(Pens.Black, _selecter.CoordX * fillWidth + 2, (_selecter.CoordY + 1) * fillHeight + 2, fillWidth - 4, fillHeight - 4);
                     }
-                    g.DrawString(_partitionControlString, fLittle, new SolidBrush(Color.Black), 1, height - fillHeight + 1);
+                    g.DrawString(_partitionControlString, fLittle, Brushes.Black, 1, height - fillHeight + 1);
                     _partitionControlString = "";
+                    //Старая картинка и средства рисования больше не нужны
+                    Image oldImage = _drawingPictureBox.Image;
                     _drawingPictureBox.Image = image;
+                    if (oldImage != null)
+                    {
+                        oldImage.Dispose();
+                    }
+                    g.Dispose();
+                    f.Dispose();
+                    fLittle.Dispose();
                 }
             ));
         }
