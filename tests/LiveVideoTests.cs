@@ -38,7 +38,10 @@ namespace Tests
             var log = Play(fv =>
             {
                 string first = NextFrame(fv, null);
+                var replaced = Ui.Get<PictureBox>(fv, "VideoPictureBox").Image;
                 NextFrame(fv, first);
+                // The frame replaced is released
+                Assert.Throws<ArgumentException>(() => replaced.Width);
                 Ui.Click(fv.Menu, "Back");
             });
             // The receiver, stopped in its wait for the picture box, says that its work is over.

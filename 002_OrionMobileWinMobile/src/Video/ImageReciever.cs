@@ -52,9 +52,9 @@ namespace OrionMobileWinMobile.Video
         //*********************************************************
         public void Start()
         {
+            _isWorking = true;
             _thread = new Thread(Run);
             _thread.Start();
-            _isWorking = true;
         }
         //*********************************************************
 
@@ -174,12 +174,15 @@ namespace OrionMobileWinMobile.Video
                         baseRequest +=
                             "Height=" + _profile.ImageSize.Height;
 
-                        // Если была команда с экрана
-                        if (_command != VideoCommands.None)
+                        // Если была команда с экрана (экран не меняет ее между чтением и сбросом)
+                        lock (this)
                         {
-                             baseRequest += "&Command=" + (int)_command;
-                             // Сбрасываем команду
-                             _command = VideoCommands.None;
+                            if (_command != VideoCommands.None)
+                            {
+                                 baseRequest += "&Command=" + (int)_command;
+                                 // Сбрасываем команду
+                                 _command = VideoCommands.None;
+                            }
                         }
 
                         // Получение видеоданных как изображения
@@ -209,13 +212,23 @@ namespace OrionMobileWinMobile.Video
                                         gImage.DrawImage((Image)img, new Rectangle(0, 0, _widthPaint, _heightPaint),
                                             new Rectangle(0, 0, _profile.ImageSize.Width, _profile.ImageSize.Height),
                                               GraphicsUnit.Pixel);
+                                        // Прежний кадр и полученное изображение больше не нужны
+                                        Image oldImage = _pictureBox.Image;
                                         _pictureBox.Image = DestImage;
+                                        if (oldImage != null)
+                                        {
+                                            oldImage.Dispose();
+                                        }
+                                        gImage.Dispose();
+                                        g.Dispose();
+                                        img.Dispose();
                                     }));
 
                             // Установка соответствующего изображения на кнопки
                             _armedButton.Invoke(new EventHandler(
                                     delegate
                                     {
+                                        Image oldImage = _armedButton.BackgroundImage;
                                         if (_state == 1 || _state == 3)
                                         {
                                             _armedButton.BackgroundImage = Properties.Resources.DropU;
@@ -224,13 +237,14 @@ namespace OrionMobileWinMobile.Video
                                         {
                                             _armedButton.BackgroundImage = Properties.Resources.TakeU;
                                         }
-
+                                        oldImage.Dispose();
                                     }));
                          
 
                             _recordButton.Invoke(new EventHandler(
                                     delegate
                                     {
+                                        Image oldImage = _recordButton.BackgroundImage;
                                         if (_state == 2 || _state == 3)
                                         {
                                             _recordButton.BackgroundImage = Properties.Resources.ProcRecU;
@@ -239,7 +253,7 @@ namespace OrionMobileWinMobile.Video
                                         {
                                             _recordButton.BackgroundImage = Properties.Resources.StartRecU;
                                         }
-
+                                        oldImage.Dispose();
                                     }));
                         }
                     }
@@ -253,6 +267,11 @@ namespace OrionMobileWinMobile.Video
             catch (Exception e)
             {
                 MessageBox.Show(e.ToString());
+            }
+            // Поток закончил работу, как бы он ни вышел
+            finally
+            {
+                _isWorking = false;
             }
         }
 
@@ -279,7 +298,10 @@ namespace OrionMobileWinMobile.Video
 
             set
             {
-                _command = value;
+                lock (this)
+                {
+                    _command = value;
+                }
             }
         }
 
