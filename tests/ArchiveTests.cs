@@ -55,6 +55,8 @@ namespace Tests
             {
                 Ui.Click(fa.Menu, "Action");
                 Assert.Equal(MonitoringServer.Server.Records(2, DateTime.Today), Listed(fa));
+                // Hour, checked at the start, asks for the hour up to now
+                Assert.Contains(Server.Requests, r => r.StartsWith("GET /getvideolist?CameraChoice=2&TimeChoice=0&"));
                 Ui.Click(fa.Menu, "Back");
                 Ui.Get<RadioButton>(fa, "YesterdayRadioButton").Checked = true;
                 Ui.Click(fa.Menu, "Action");
@@ -127,6 +129,7 @@ namespace Tests
                 int frame = Frames(p).Last();
                 Assert.Equal("Scale=2&Top=0&Left=0", p.Magnifier);
                 string before = Ui.Pixels(box.Image);
+                var replaced = box.Image;
                 After(fa, "PlusImageButton", p, 2);
                 Assert.Equal("Scale=2.3&Top=0&Left=0", p.Magnifier);
                 Ui.TapAt(box, box.Width - 10, box.Height / 2);
@@ -134,6 +137,8 @@ namespace Tests
                 Ui.TapAt(box, box.Width / 2, box.Height - 10);
                 Assert.True(Ui.WaitFor(() => p.Magnifier == "Scale=2.3&Top=10&Left=10"));
                 Assert.True(Ui.WaitFor(() => Ui.Pixels(box.Image) != before));
+                // The frame replaced is released
+                Assert.Throws<ArgumentException>(() => replaced.Width);
                 Ui.Tap(Ui.Get<ImageButton>(fa, "MinusImageButton"));
                 Ui.TapAt(box, 10, box.Height / 2);
                 Assert.True(Ui.WaitFor(() => p.Magnifier.EndsWith("&Top=10&Left=0") && !p.Magnifier.StartsWith("Scale=2.3")));
@@ -142,6 +147,11 @@ namespace Tests
                 Assert.True(Ui.Get<ImageButton>(fa, "PauseImageButton").Visible);
                 After(fa, null, p, 2);
                 Assert.True(Frames(p).Last() > frame);
+                // Left with the magnifier on, the record plays again with all its buttons
+                Ui.Tap(Ui.Get<ImageButton>(fa, "MagnifierImageButton"));
+                Ui.Click(fa.Menu, "Back");
+                Ui.Click(fa.Menu, "Action");
+                Assert.True(Ui.Get<ImageButton>(fa, "PauseImageButton").Visible);
                 Ui.Click(fa.Menu, "Back");
                 Ui.Click(fa.Menu, "Back");
                 Ui.Click(fa.Menu, "Back");

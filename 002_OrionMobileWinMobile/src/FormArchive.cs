@@ -284,7 +284,8 @@ namespace OrionMobileWinMobile
 		void ActionMenuItem_Click(object sender, System.EventArgs e)
 		{
 			// The date panel is in front, so the press fetches the record list for the chosen day.
-			// Today is the default, and the radio checks below overwrite it.
+			// Today is the default, and the radio checks below overwrite it; Hour asks for the hour
+			// up to now.
 			if(Controls.GetChildIndex(DateTimePanel) == 0)
 			{				
 				// The invariant "d" and "T" formats give the server a fixed culture-free form (for
@@ -293,6 +294,10 @@ namespace OrionMobileWinMobile
 				this._timeStr = DateTime.Now.ToString("T", DateTimeFormatInfo.InvariantInfo);
 				this._timeChoice = OrionMobileWinMobile.Video.TimeChoice.Today;
 				
+				if(this.HourRadioButton.Checked)
+				{
+					this._timeChoice = OrionMobileWinMobile.Video.TimeChoice.Hour;
+				}
 				if(this.SelectDateRadioButton.Checked)
 				{
 					this._dateStr = this.DateDateTimePicker.Value.ToString("d", DateTimeFormatInfo.InvariantInfo);
@@ -344,8 +349,7 @@ namespace OrionMobileWinMobile
 				}
 
 				this.RecordsListBox.Items.Clear();                
-                // An empty list gets one placeholder line. Playing that line still passes index 0
-                // to the video receiver.
+                // An empty list gets one placeholder line, which is not played.
                 if(records.Count == 0)
                 {
                     this.RecordsListBox.Items.Add(Properties.Resources.RecordsAbsentMessage);
@@ -362,10 +366,12 @@ namespace OrionMobileWinMobile
 			if(Controls.GetChildIndex(RecordsPanel) == 0)
 			{
 				#region Play Records Panel
-				// SelectedIndex is -1 when nothing is selected, and it is passed on unchanged. The
+				// Nothing is played with no record selected or on the placeholder line. The
 				// receiver gets a position in the list, not a record name, so the list order must
 				// match the server's order.
 				int index = this.RecordsListBox.SelectedIndex;
+				if(index == -1 || (string)this.RecordsListBox.Items[index] == Properties.Resources.RecordsAbsentMessage)
+					return;
 				ResizeControl(VideoPanel);
 				//create stream and draw video
 				_videoReciever = new VideoReciever(VideoPictureBox, this._cameraChoice, index, this._profile, this._timeChoice, this._dateStr, this._timeStr);
@@ -391,6 +397,9 @@ namespace OrionMobileWinMobile
 				// The receiver must be stopped before the panel is swapped out. A blank bitmap
 				// replaces the last frame so it is not shown on the next play.
 				_videoReciever.Stop();
+				// The next record starts without the magnifier, so its buttons come back here
+				if(_videoReciever.IsMagnifier)
+					MagnifierImageButton_Click(sender, e);
 				VideoPictureBox.Image = new Bitmap(VideoPictureBox.Width, VideoPictureBox.Height);
 				ResizeControl(RecordsPanel);
 				return;
@@ -444,10 +453,10 @@ namespace OrionMobileWinMobile
 			if(!_videoReciever.IsMagnifier)
 				return;
 
-			Rectangle upRect = new Rectangle(60, 0, VideoPictureBox.Width-60, 60);
-			Rectangle downRect = new Rectangle(60, VideoPictureBox.Height-60, VideoPictureBox.Width-60, 60);
-			Rectangle leftRect = new Rectangle(0, 60, 60, VideoPictureBox.Height-60);
-			Rectangle rightRect = new Rectangle(VideoPictureBox.Width-60, 60, 60, VideoPictureBox.Height-60);
+			Rectangle upRect = new Rectangle(60, 0, VideoPictureBox.Width-120, 60);
+			Rectangle downRect = new Rectangle(60, VideoPictureBox.Height-60, VideoPictureBox.Width-120, 60);
+			Rectangle leftRect = new Rectangle(0, 60, 60, VideoPictureBox.Height-120);
+			Rectangle rightRect = new Rectangle(VideoPictureBox.Width-60, 60, 60, VideoPictureBox.Height-120);
 			
 			if(upRect.Contains(e.X, e.Y))
 			{

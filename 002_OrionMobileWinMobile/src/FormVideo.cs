@@ -183,6 +183,7 @@ namespace OrionMobileWinMobile
       _imageReciever.Stop();
       FormArchive fa = new FormArchive(_imageReciever.CameraChoice,_imageReciever.Profile);
       fa.ShowDialog();
+      fa.Dispose();
       this.Close();
     }
 
@@ -235,15 +236,14 @@ namespace OrionMobileWinMobile
 
     private void VideoPictureBox_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
     {
-      // The 60-pixel bands along the edges act as pan arrows; the corners below 60 on both axes
-      // belong to none of them.
-      Rectangle ru = new Rectangle(60, 0, VideoPictureBox.Width - 60, 60);
-      Rectangle rd = new Rectangle(60, VideoPictureBox.Height - 60, VideoPictureBox.Width - 60, 60);
-      Rectangle rl = new Rectangle(0, 60, 60, VideoPictureBox.Height - 60);
-      Rectangle rr = new Rectangle(VideoPictureBox.Width - 60, 60, 60, VideoPictureBox.Height - 60);
+      // The 60-pixel bands along the edges act as pan arrows; the 60-pixel corner squares belong
+      // to none of them.
+      Rectangle ru = new Rectangle(60, 0, VideoPictureBox.Width - 120, 60);
+      Rectangle rd = new Rectangle(60, VideoPictureBox.Height - 60, VideoPictureBox.Width - 120, 60);
+      Rectangle rl = new Rectangle(0, 60, 60, VideoPictureBox.Height - 120);
+      Rectangle rr = new Rectangle(VideoPictureBox.Width - 60, 60, 60, VideoPictureBox.Height - 120);
 
-      // The checks are not exclusive; where bands overlap, as in the lower-right corner, the later
-      // assignment wins, so Command holds only the last one.
+      // The bands do not overlap, so a tap sets at most one command.
       if(ru.Contains(e.X,e.Y))
       {
         _imageReciever.Command = VideoCommands.MoveUp;

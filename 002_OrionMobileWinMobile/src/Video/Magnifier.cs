@@ -83,6 +83,11 @@ namespace OrionMobileWinMobile.Video
         {
             if (_scale > 2)
                 _scale -= 0.3;
+            // The view stays inside the smaller frame
+            if (_position.X + _size.Width > _scale * _size.Width)
+                _position.X = (int)(_scale * _size.Width) - _size.Width;
+            if (_position.Y + _size.Height > _scale * _size.Height)
+                _position.Y = (int)(_scale * _size.Height) - _size.Height;
         }
     }
 }

@@ -211,7 +211,16 @@ namespace OrionMobileWinMobile.Video
                                 g.DrawImage(img, new Rectangle(0, 0, _widthPaint, _heightPaint),
                                     new Rectangle(0, 0, _profile.ImageSize.Width, _profile.ImageSize.Height), GraphicsUnit.Pixel);
 
+                                // The previous frame and the received image are done with
+                                Image old = _pictureBox.Image;
                                 _pictureBox.Image = res;
+                                if (old != null)
+                                {
+                                    old.Dispose();
+                                }
+                                g.Dispose();
+                                graphics.Dispose();
+                                img.Dispose();
 
 							}
 						));
