@@ -98,6 +98,24 @@ namespace Tests
         }
 
         [Fact]
+        public void AnswerShortOfAnEventShowsNoEvents()
+        {
+            using (var server = new ScriptedServer(head => head.StartsWith("GET /connect ") || head.Contains("Authorization:")
+                ? new[] { "HTTP/1.1 200 OK\r\nContent-Length: 4\r\n\r\nnone" }
+                : new[] { "HTTP/1.1 401 Unauthorized\r\nWWW-Authenticate: Digest realm=\"r\", nonce=\"1\"\r\nContent-Length: 0\r\n\r\n" }))
+            {
+                Profile.Port = server.Port;
+                Events(fe =>
+                {
+                    Ui.Click(fe.Menu, "Action");
+                    Assert.Equal(new[] { "No events" }, Listed(fe));
+                    Ui.Click(fe.Menu, "Back");
+                    Ui.Click(fe.Menu, "Back");
+                });
+            }
+        }
+
+        [Fact]
         public void BadIntervalShowsErrorAndBackReturnsThenCloses()
         {
             FormEvents events = null;

@@ -353,8 +353,7 @@ namespace OrionMobileWinMobile
                 // challenge; the second request repeats the same query with the digest header.
                 string response = dataSender.SendRequestStringResponse(reqstr, "", "WWW-Authenticate", out resultCode);
                 Authorizer auth = new Authorizer(response);
-                // The digest uri is the bare path without the query string, because the server's
-                // challenge may not include a domain.
+                // The digest uri is the bare path without the query string.
                 response = auth.GetAuthorizationRequest("/geteventslist", this._profile.Login, Profile.DecodePassword(this._profile.Password));
                 ArrayList lines = dataSender.SendRequestArrayListResponse(reqstr, response, "WWW-Authenticate", out resultCode);
                 if (resultCode != 200)
@@ -364,11 +363,10 @@ namespace OrionMobileWinMobile
                 }
                 this.EventsListBox.Items.Clear();
                 this._eventsVector.Clear();
-                // The body is read as triples of text, event type id and event id; any trailing
-                // lines beyond the last full triple cause an out-of-range index, and non-numeric
-                // ids throw.
+                // The body is read as triples of text, event type id and event id; trailing lines
+                // short of a full triple are left out, and non-numeric ids throw.
                 if (lines.Count < 3) this.EventsListBox.Items.Add(Properties.Resources.EventsAbsentMessage);
-                for (int i = 0; i < lines.Count; i += 3)
+                for (int i = 0; i + 2 < lines.Count; i += 3)
                 {
                     string str = (string)lines[i];
                     int t = Int32.Parse((string)lines[i+1]);
