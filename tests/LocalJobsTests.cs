@@ -75,6 +75,9 @@ namespace Tests
                 var log = Ui.Run(() => Ui.Call(fs, "OKBbutton_Click"));
                 Assert.StartsWith("Error: Check values!", Assert.Single(log));
                 Assert.Equal(6000, pc.GetProfile(1).Port);
+                // The values stay to be put right
+                Assert.Equal(0, fs.Controls.GetChildIndex(panel("SettingsPanel")));
+                Assert.Equal("port", port.Text);
 
                 list.SelectedIndex = 1;
                 Ui.Click(fs.Menu.MenuItems[1], "Edit");

@@ -39,9 +39,13 @@ namespace OrionMobileWinMobile
         //*********************************************
         private void EditMenuItem_Click(object sender, EventArgs e)
         {
-            LoadControl(SettingsPanel);
             Profile p = _profileContainer.GetProfile(_profileContainer.SelectedIndex);
             LoadProfile(p);
+            // Без выбранного профиля остаемся в списке
+            if (p != null)
+            {
+                LoadControl(SettingsPanel);
+            }
         }
         //*********************************************
 
@@ -102,6 +106,7 @@ namespace OrionMobileWinMobile
         {
             // Сохраняем данные профиля
             Profile p = SaveProfile();
+            // С неверными значениями остаемся в настройках, чтобы их исправить
             if (p != null)
             {
                 // Если индекс выбраного профиля не равен -1, значит выполняется операция
@@ -113,11 +118,12 @@ namespace OrionMobileWinMobile
                 else
                 {
                     _profileContainer.AddProfile(p);
-                    _profileContainer.SelectedIndex = ProfilesListBox.SelectedIndex;
+                    // Выбранным становится добавленный профиль
+                    _profileContainer.SelectedIndex = _profileContainer.Count - 1;
                 }
+                RefreshProfileList();
+                LoadControl(ProfilesPanel);
             }
-            RefreshProfileList();
-            LoadControl(ProfilesPanel);
         }
         //*********************************************
 
