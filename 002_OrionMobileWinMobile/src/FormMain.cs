@@ -234,6 +234,7 @@ namespace OrionMobileWinMobile
       Profile profile = this.pc.GetProfile(this.pc.SelectedIndex);
       FormVideo fv = new FormVideo(camChoice, profile);
       fv.ShowDialog();
+      fv.Dispose();
     }
 
     private void FormMain_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
@@ -295,6 +296,7 @@ namespace OrionMobileWinMobile
       Profile profile = this.pc.GetProfile(loaded);
       FormPartitions fp = new FormPartitions(profile);
       fp.ShowDialog();
+      fp.Dispose();
       // Partitions show in their own dialog, so the Action menu is emptied and the logo brought to
       // the front in place of the old list.
       this.ActionMenuItem.MenuItems.Clear();
@@ -307,6 +309,7 @@ namespace OrionMobileWinMobile
       Profile profile = this.pc.GetProfile(this.pc.SelectedIndex);
       FormArchive fa = new FormArchive(camChoice, profile);
       fa.ShowDialog();
+      fa.Dispose();
     }
 
     private void VideoMenuItem_Click(object sender, System.EventArgs e)
@@ -456,6 +459,7 @@ namespace OrionMobileWinMobile
     {
       FormSettings fs = new FormSettings(this.pc);
       fs.ShowDialog();
+      fs.Dispose();
     }
 
     /// <summary>
@@ -467,6 +471,7 @@ namespace OrionMobileWinMobile
       ProfilesLoader profilesLoader = new ProfilesLoader(this.pc);
       profilesLoader.ShowDialog();
       int loaded = profilesLoader.SelectedIndex;
+      profilesLoader.Dispose();
       if(loaded == -1)
       {
         return -1;
@@ -486,6 +491,7 @@ namespace OrionMobileWinMobile
     {
       FormHelp fh = new FormHelp();
       fh.ShowDialog();
+      fh.Dispose();
     }
 
     private void LoadInterface()
@@ -506,6 +512,7 @@ namespace OrionMobileWinMobile
       Profile profile = this.pc.GetProfile(loaded);
       FormEvents fe = new FormEvents(profile);
       fe.ShowDialog();
+      fe.Dispose();
     }
   }
 }
