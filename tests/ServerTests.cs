@@ -143,7 +143,7 @@ namespace Tests
             var closed = new TcpListener(IPAddress.Loopback, 0);
             closed.Start();
             closed.Stop();
-            Assert.Null(HttpDataSender.HTTPSendRequestImageRepsonse("http://127.0.0.1:" + ((IPEndPoint)closed.LocalEndpoint).Port + "/connect", "", "WWW-Authenticate"));
+            Assert.Null(HttpDataSender.HTTPSendRequestImageResponse("http://127.0.0.1:" + ((IPEndPoint)closed.LocalEndpoint).Port + "/connect", "", "WWW-Authenticate"));
         }
 
         // As the partitions' drawing thread and the menu's commands share their connection.

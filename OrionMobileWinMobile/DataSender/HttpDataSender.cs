@@ -49,7 +49,7 @@ namespace OrionMobileWinMobile.DataSender
         }
         
         //Посылает запрос и получает ответ в виде изображения
-        public static Image HTTPSendRequestImageRepsonse(string url, string authorization, string exceptionHeaderField)
+        public static Image HTTPSendRequestImageResponse(string url, string authorization, string exceptionHeaderField)
         {
             Image im = null;
             try
@@ -271,7 +271,6 @@ namespace OrionMobileWinMobile.DataSender
             {
                 string respBody = parser.GetHeaderFieldValue(exceptionHeaderField);
                 byte[] data2 = Encoding.Default.GetBytes(respBody);
-                stream = null;
                 stream = new MemoryStream(data2);
             }
             if (respCode == 200)
@@ -280,7 +279,6 @@ namespace OrionMobileWinMobile.DataSender
                 int contentLength = int.Parse(parser.GetHeaderFieldValue("Content-Length"));
                 contentLength = Math.Max(0, Math.Min(contentLength, body.Length));
                 byte[] data2 = Encoding.Default.GetBytes(body.Substring(0, contentLength));
-                stream = null;
                 stream = new MemoryStream(data2);
             }
 

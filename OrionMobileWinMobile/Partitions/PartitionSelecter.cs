@@ -10,7 +10,7 @@ namespace OrionMobileWinMobile.Partitions
         int _coordY;
         int _countX;
         int _countY;
-        int _direciton;
+        int _direction;
         int _lastIndex;
 
         public PartitionSelecter(int cX, int cY)
@@ -19,7 +19,7 @@ namespace OrionMobileWinMobile.Partitions
             _partitionNum = 0;
             _coordX = 0;
             _coordY = 0;
-            _direciton = 0;
+            _direction = 0;
             _lastIndex = 0;
 
             _countX = cX;
@@ -62,7 +62,7 @@ namespace OrionMobileWinMobile.Partitions
             if (_coordY == _countY - 1)
             {
                 _coordY = 0;
-                _direciton = 1;
+                _direction = 1;
                 return true;
             }
             if (_coordY < _countY - 1 && _partitionNum < _partitionCount - _countX)
@@ -82,7 +82,7 @@ namespace OrionMobileWinMobile.Partitions
             if (_coordY == 0)
             {
                 _coordY = _countY - 1;
-                _direciton = -1;
+                _direction = -1;
                 return true;
             }
             if (_coordY > 0 && _partitionNum >= _coordY * _countX)
@@ -112,7 +112,7 @@ namespace OrionMobileWinMobile.Partitions
 
         public int Direction
         {
-            get { return _direciton; }
+            get { return _direction; }
         }
 
         public int CountX
@@ -137,7 +137,7 @@ namespace OrionMobileWinMobile.Partitions
             _coordY = _partitionNum / _countX;
             _coordX = _partitionNum - _countX * _coordY;
 
-            _direciton = 0; 
+            _direction = 0; 
         }
     }
 }

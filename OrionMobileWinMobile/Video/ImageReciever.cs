@@ -205,11 +205,11 @@ namespace OrionMobileWinMobile.Video
                             _pictureBox.Invoke(new EventHandler(
                                     delegate
                                     {
-                                        Graphics g = Graphics.FromImage((Image)img);
+                                        Graphics g = Graphics.FromImage(img);
                                         // Pзменение размера изображения
                                         Image DestImage = new Bitmap(_widthPaint, _heightPaint);
                                         Graphics gImage = Graphics.FromImage(DestImage);
-                                        gImage.DrawImage((Image)img, new Rectangle(0, 0, _widthPaint, _heightPaint),
+                                        gImage.DrawImage(img, new Rectangle(0, 0, _widthPaint, _heightPaint),
                                             new Rectangle(0, 0, _profile.ImageSize.Width, _profile.ImageSize.Height),
                                               GraphicsUnit.Pixel);
                                         // Прежний кадр и полученное изображение больше не нужны
