@@ -74,12 +74,12 @@ namespace MonitoringServer
             if (frame < 0 || frame >= p.FrameCount)
                 return Response.Status(404);
             Thread.Sleep(100);
-            lock (p.Frames) p.Frames.Add(frame);
             string scale;
             double zoom = 1;
             if (query.TryGetValue("Scale", out scale))
                 zoom = double.Parse(scale.Replace(',', '.'), CultureInfo.InvariantCulture);
             p.Magnifier = zoom == 1 ? "" : "Scale=" + scale + "&Top=" + Int(query, "Top", 0) + "&Left=" + Int(query, "Left", 0);
+            lock (p.Frames) p.Frames.Add(frame);
             using (Bitmap whole = Picture(query, Color.FromArgb(70, 50, 20), new[] { p.Record, "frame " + frame }))
             {
                 if (zoom == 1)
